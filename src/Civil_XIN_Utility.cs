@@ -424,7 +424,7 @@ namespace Civil_XIN_Utility
 
             string AppInstallFolder = "";
             AssemblyName asmName = Assembly.GetExecutingAssembly().GetName();
-            AppInstallFolder = asmName.CodeBase.Substring(8);
+            AppInstallFolder = new Uri(asmName.CodeBase).LocalPath;
             AppInstallFolder = Path.GetDirectoryName(AppInstallFolder);
 
             string ExePath = AppInstallFolder + @"\XIN_NamePath_Map.xlsx";

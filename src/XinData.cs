@@ -30,6 +30,7 @@ namespace Civil_XIN_Utility
         {
             // Check the passed in File exists
             if (!File.Exists(SourceXinFileName)) { throw new FileNotFoundException("XIN File not found: " + SourceXinFileName); }
+            SourceFileName = Path.GetFileName(SourceXinFileName);
 
             // Exceptions in XML reading - not sure what security measures are in place... proceed gently...
 

@@ -76,6 +76,10 @@ namespace Civil_XIN_Utility
         Breakline = 1,
         Contour = 2,
         Interior = 3,
-        Exterior = 4
+        Exterior = 4,
+        SurveyFeature = 5,
+        SurveyImage = 6,
+        SurveySURVEYPROB = 7,
+        SurveyROADWAY = 8
     }
 }
