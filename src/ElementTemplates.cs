@@ -275,9 +275,11 @@ namespace Civil_XIN_Utility {
     
     public class ElementTextStyleCollection : List<TextStyle> { }
     
-    /// <remarks/>
+    /// <summary>
+    /// An element parameter that is one value.
+    /// </summary>
     [System.SerializableAttribute()]
-    public class Level {
+    public abstract class ElementParamValue {
         
         private string valueField;
         
@@ -292,6 +294,21 @@ namespace Civil_XIN_Utility {
             }
         }
     }
+    
+    /// <remarks/>
+    public class Level : ElementParamValue { }
+    
+    /// <remarks/>
+    public class Weight : ElementParamValue { }
+    
+    /// <remarks/>
+    public class CellName : ElementParamValue { }
+    
+    /// <remarks/>
+    public class Scale : ElementParamValue { }
+    
+    /// <remarks/>
+    public class TextStyle : ElementParamValue { }
     
     /// <remarks/>
     [System.SerializableAttribute()]
@@ -338,24 +355,6 @@ namespace Civil_XIN_Utility {
             }
             set {
                 this.styleNameField = value;
-            }
-        }
-    }
-    
-    /// <remarks/>
-    [System.SerializableAttribute()]
-    public class Weight {
-        
-        private string valueField;
-        
-        /// <remarks/>
-        [XmlAttribute()]
-        public string Value {
-            get {
-                return this.valueField;
-            }
-            set {
-                this.valueField = value;
             }
         }
     }
@@ -431,60 +430,6 @@ namespace Civil_XIN_Utility {
             }
             set {
                 this.fontField = value;
-            }
-        }
-    }
-    
-    /// <remarks/>
-    [System.SerializableAttribute()]
-    public class CellName {
-        
-        private string valueField;
-        
-        /// <remarks/>
-        [XmlAttribute()]
-        public string Value {
-            get {
-                return this.valueField;
-            }
-            set {
-                this.valueField = value;
-            }
-        }
-    }
-    
-    /// <remarks/>
-    [System.SerializableAttribute()]
-    public class Scale {
-        
-        private string valueField;
-        
-        /// <remarks/>
-        [XmlAttribute()]
-        public string Value {
-            get {
-                return this.valueField;
-            }
-            set {
-                this.valueField = value;
-            }
-        }
-    }
-    
-    /// <remarks/>
-    [System.SerializableAttribute()]
-    public class TextStyle {
-        
-        private string valueField;
-        
-        /// <remarks/>
-        [XmlAttribute()]
-        public string Value {
-            get {
-                return this.valueField;
-            }
-            set {
-                this.valueField = value;
             }
         }
     }
