@@ -124,7 +124,7 @@ namespace Civil_XIN_Utility
                     }
                     catch (Exception ex)
                     {
-                        throw new Exception(ex.Message);
+                        MessageBox.Show("Error loading Source File: " + ex.Message, BaseTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
                 }
                 else

@@ -42,10 +42,9 @@ namespace Civil_XIN_Utility
                             continue;
                         }
                         try {
-                            // The cast throws if the cell holds a number, date or other non-text
-                            // value; the catch below then drops the whole row, including any
-                            // mappings already added from its earlier columns.
-                            string elementTemplate = ((string)(row.Cell(1).Value));
+                            // GetString reads a number or date cell as its text, so such a cell
+                            // maps like any other.
+                            string elementTemplate = row.Cell(1).GetString();
                             if (string.IsNullOrEmpty(elementTemplate))
                             {
                                 continue;
@@ -59,7 +58,7 @@ namespace Civil_XIN_Utility
                             // ending in a non-word character the boundary may never match.
                             elementTemplate = "\\b" + elementTemplate + "\\b";
                             // add the default cell
-                            string planPointCell = ((string)(row.Cell(2).Value));
+                            string planPointCell = row.Cell(2).GetString();
                             // Empty target cells add nothing; a row with a pattern but no targets
                             // contributes no mappings.
                             if (!string.IsNullOrEmpty(planPointCell))
@@ -67,67 +66,67 @@ namespace Civil_XIN_Utility
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.DefaultPointCell,  planPointCell));
                             }
                             // add the default symbol
-                            planPointCell = ((string)(row.Cell(3).Value));
+                            planPointCell = row.Cell(3).GetString();
                             if (!string.IsNullOrEmpty(planPointCell))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.DefaultPointSymbol, planPointCell));
                             }
                             // add the default line
-                            string planLine = ((string)(row.Cell(4).Value));
+                            string planLine = row.Cell(4).GetString();
                             if (!string.IsNullOrEmpty(planLine))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.DefaultLine, planLine));
                             }
                             // add the plan cell
-                            planPointCell = ((string)(row.Cell(5).Value));
+                            planPointCell = row.Cell(5).GetString();
                             if (!string.IsNullOrEmpty(planPointCell))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.PlanPointCell, planPointCell));
                             }
                             // add the plan symbol
-                            planPointCell = ((string)(row.Cell(6).Value));
+                            planPointCell = row.Cell(6).GetString();
                             if (!string.IsNullOrEmpty(planPointCell))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.PlanPointSymbol, planPointCell));
                             }
                             // add the plan line
-                            planLine = ((string)(row.Cell(7).Value));
+                            planLine = row.Cell(7).GetString();
                             if (!string.IsNullOrEmpty(planLine))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.PlanLine, planLine));
                             }
                             //add the profile cell
-                            string profilePointCell = ((string)(row.Cell(8).Value));
+                            string profilePointCell = row.Cell(8).GetString();
                             if (!string.IsNullOrEmpty(profilePointCell))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.ProfilePointCell, profilePointCell));
                             }
                             //add the profile symbol
-                            profilePointCell = ((string)(row.Cell(9).Value));
+                            profilePointCell = row.Cell(9).GetString();
                             if (!string.IsNullOrEmpty(profilePointCell))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.ProfilePointSymbol, profilePointCell));
                             }
                             // add profile line
-                            string profileLine = ((string)(row.Cell(10).Value));
+                            string profileLine = row.Cell(10).GetString();
                             if (!string.IsNullOrEmpty(profileLine))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.ProfileLine, profileLine));
                             }
                             // add cross section cell
-                            string xseccell = ((string)(row.Cell(11).Value));
+                            string xseccell = row.Cell(11).GetString();
                             if (!string.IsNullOrEmpty(xseccell))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.XSecPointCell, xseccell));
                             }
                             // add cross section symbol
-                            xseccell = ((string)(row.Cell(12).Value));
+                            xseccell = row.Cell(12).GetString();
                             if (!string.IsNullOrEmpty(xseccell))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.XSecPointSymbol, xseccell));
                             }
                             // add cross section line
-                            string xsecLine = ((string)(row.Cell(13).Value));
+                            string xsecLine = row.Cell(13).GetString();
                             if (!string.IsNullOrEmpty(xsecLine))
                             {
                                 ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.XSecLine, xsecLine));
@@ -158,7 +157,7 @@ namespace Civil_XIN_Utility
                         {
                             // Column 1 holds the symbology name pattern; columns 2 to 6 hold
                             // point, point symbol, line, profile and surface targets.
-                            string featureSymbologies = ((string)(row.Cell(1).Value));
+                            string featureSymbologies = row.Cell(1).GetString();
                             if (string.IsNullOrEmpty(featureSymbologies))
                             {
                                 continue;
@@ -168,31 +167,31 @@ namespace Civil_XIN_Utility
                             featureSymbologies = featureSymbologies.Replace("*", ".*").Replace('?', '.');
                             featureSymbologies = "\\b" + featureSymbologies + "\\b";
                             // add the point
-                            string pointCell = ((string)(row.Cell(2).Value));
+                            string pointCell = row.Cell(2).GetString();
                             if (!string.IsNullOrEmpty(pointCell))
                             {
                                 ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.Point, pointCell));
                             }
                             // add the point symbol
-                            pointCell = ((string)(row.Cell(3).Value));
+                            pointCell = row.Cell(3).GetString();
                             if (!string.IsNullOrEmpty(pointCell))
                             {
                                 ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.PointSymbol, pointCell));
                             }
                             // add the line
-                            string line = ((string)(row.Cell(4).Value));
+                            string line = row.Cell(4).GetString();
                             if (!string.IsNullOrEmpty(line))
                             {
                                 ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.Linear, line));
                             }
                             // add the profile
-                            line = ((string)(row.Cell(5).Value));
+                            line = row.Cell(5).GetString();
                             if (!string.IsNullOrEmpty(line))
                             {
                                 ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.Profile, line));
                             }
                             // add the Surface
-                            line = ((string)(row.Cell(6).Value));
+                            line = row.Cell(6).GetString();
                             if (!string.IsNullOrEmpty(line))
                             {
                                 ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.Surface, line));
@@ -222,7 +221,7 @@ namespace Civil_XIN_Utility
                         {
                             // Column 1 holds the element type pattern; columns 2 to 6 hold point,
                             // linear, alignment, survey and surface targets.
-                            string ElementType = ((string)(row.Cell(1).Value));
+                            string ElementType = row.Cell(1).GetString();
                             if (string.IsNullOrEmpty(ElementType))
                             {
                                 continue;
@@ -233,31 +232,31 @@ namespace Civil_XIN_Utility
                             ElementType = "\\b" + ElementType + "\\b";
                             
                             // add the point
-                            string pointCell = ((string)(row.Cell(2).Value));
+                            string pointCell = row.Cell(2).GetString();
                             if (!string.IsNullOrEmpty(pointCell))
                             {
                                 ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Point, pointCell));
                             }
                             // add the Linear
-                            pointCell = ((string)(row.Cell(3).Value));
+                            pointCell = row.Cell(3).GetString();
                             if (!string.IsNullOrEmpty(pointCell))
                             {
                                 ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Linear, pointCell));
                             }
                             // add the alignment
-                            string alignment = ((string)(row.Cell(4).Value));
+                            string alignment = row.Cell(4).GetString();
                             if (!string.IsNullOrEmpty(alignment))
                             {
                                 ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Alignment, alignment));
                             }
                             // add the survey
-                            alignment = ((string)(row.Cell(5).Value));
+                            alignment = row.Cell(5).GetString();
                             if (!string.IsNullOrEmpty(alignment))
                             {
                                 ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Survey, alignment));
                             }
                             // add the surface
-                            alignment = ((string)(row.Cell(6).Value));
+                            alignment = row.Cell(6).GetString();
                             if (!string.IsNullOrEmpty(alignment))
                             {
                                 ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Surface, alignment));
@@ -286,8 +285,8 @@ namespace Civil_XIN_Utility
                             }
                             try
                             {
-                                string LevelName = ((string)(row.Cell(1).Value));
-                                string LevelRename = ((string)(row.Cell(2).Value));
+                                string LevelName = row.Cell(1).GetString();
+                                string LevelRename = row.Cell(2).GetString();
                                 // A rename is kept only when both the old and new level names are
                                 // present.
                                 if (!string.IsNullOrEmpty(LevelName) && !string.IsNullOrEmpty(LevelRename))

@@ -573,7 +573,7 @@ namespace Civil_XIN_Utility
         if (GeomType == GeometryType.Line && ProfileContext.LineSymbology != null)
           return true;
       }
-      else if (XSContext != null)
+      else if (Context == ContextType.CrossSection && XSContext != null)
       {
         if ((GeomType == GeometryType.Point || GeomType == GeometryType.PointSymbol) && XSContext.PointCellSymbology != null)
           return true;

@@ -595,13 +595,13 @@ namespace Civil_XIN_Utility
             {
                 // Names are compared case-insensitively, with or without the "_Symbols" suffix,
                 // and the path must equal the mapped path. Point and PointSymbol both hold
-                // PointFeatureSymbology, so the first matching entry in list order is returned.
+                // PointFeatureSymbology, so only PointSymbol takes the suffixed name.
                 if ( ( FSCurr.name.ToLower() == FSName.ToLower() || FSCurr.name.ToLower() == FSName.ToLower() + "_symbols" ) && FSCurr.featurePath == ExpectedPath)
                 {
                     // Point
-                    if ((FSCurr.Item is Bentley.ContentManagementShuttle.PointFeatureSymbology && FSMapType == MapType.Point) ||
+                    if ((FSCurr.Item is Bentley.ContentManagementShuttle.PointFeatureSymbology && FSMapType == MapType.Point && FSCurr.name.ToLower() == FSName.ToLower()) ||
                         // PointSymbol
-                        (FSCurr.Item is Bentley.ContentManagementShuttle.PointFeatureSymbology && FSMapType == MapType.PointSymbol) ||
+                        (FSCurr.Item is Bentley.ContentManagementShuttle.PointFeatureSymbology && FSMapType == MapType.PointSymbol && FSCurr.name.ToLower() == FSName.ToLower() + "_symbols") ||
                         // Linear
                         (FSCurr.Item is Bentley.ContentManagementShuttle.LinearFeatureSymbology && FSMapType == MapType.Linear) ||
                         // Profile

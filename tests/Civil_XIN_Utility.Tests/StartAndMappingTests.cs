@@ -17,16 +17,19 @@ namespace Civil_XIN_Utility.Tests
             Thread ui = new Thread(() =>
             {
                 // Closes the window once it has been shown, after noting what it shows.
-                Application.Idle += (s, e) =>
+                EventHandler note = null;
+                note = (s, e) =>
                 {
                     Form1 form = Program.MainForm;
                     if (form == null || !form.Text.StartsWith("Civil XIN Extraction Utility"))
                         return;
+                    Application.Idle -= note;
                     title = form.Text;
                     schema = form.Controls["lblSchemaVersion"].Text;
                     source = form.txtSourceFile.Text;
                     form.Close();
                 };
+                Application.Idle += note;
                 try
                 {
                     typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -54,6 +55,72 @@ namespace Civil_XIN_Utility.Tests
             ElementParams symbol = Template(templates, "MH_Symbols", @"Symbol\Plan\").Ustn_ElementParams;
             Assert.Equal("M", symbol.ActivePoints.Single().Value);
             Assert.Equal("Symbols", symbol.Levels.Single().Value);
+
+            // A point symbol mapped to the point's own folder is still told apart from the point.
+            Program.PathMappings.FeatureSymbologiesMappings.Single(m => m.MapType == MapType.PointSymbol).MapPath = "Points";
+            definitions = xin.ExtractORContentFeatureDefinitions(xin.ExtractORContentFeatureSymbologies());
+            PointFeatureDefinition mh = ((FeatureDefinitions)definitions.Item).FeatureDefinition.Select(d => d.ApplicationFeatureDefinitions.Item).OfType<PointFeatureDefinition>().Single();
+            Assert.Equal(new[] { @"Point\Points\MH", @"Point\Points\MH_Symbols" }, mh.TaggedFeatureSymbologyRef.Select(t => t.name).ToArray());
+        }
+
+        [Fact]
+        public void A_context_is_initialized_by_its_own_symbology_alone()
+        {
+            NamedSymbology crossSectionOnly = new NamedSymbology("XS");
+            crossSectionOnly.XSContext = new DrawingContext();
+            crossSectionOnly.XSContext.LineSymbology = new Symbology();
+
+            Assert.True(crossSectionOnly.IsInitialized(ContextType.CrossSection, GeometryType.Line));
+            Assert.False(crossSectionOnly.IsInitialized(ContextType.CrossSection, GeometryType.Point));
+            Assert.False(crossSectionOnly.IsInitialized(ContextType.Default, GeometryType.Line));
+            Assert.False(crossSectionOnly.IsInitialized(ContextType.Plan, GeometryType.Line));
+            Assert.False(crossSectionOnly.IsInitialized(ContextType.Profile, GeometryType.Line));
+        }
+
+        [Fact]
+        public void A_xin_that_fails_to_load_is_reported_and_the_window_stays_open()
+        {
+            TestFiles.UseTestWorkbook();
+            string bad = Path.Combine(TestFiles.NewFolder(), "Bad.xin");
+            File.WriteAllText(bad, "<FeatureStyleCollection><FeatureStyle ItemName=\"A\" /></FeatureStyleCollection>");
+            Form1 form = Program.MainForm;
+            bool chosen = false;
+            string caption = null;
+            // Answers the file dialog with the bad file, then notes the message box's title and
+            // closes it.
+            EventHandler answer = (s, e) =>
+            {
+                Form open = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != form);
+                if (open == null)
+                    return;
+                Button openButton = open.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
+                if (openButton == null)
+                {
+                    caption = open.Text;
+                    open.Close();
+                }
+                else if (!chosen)
+                {
+                    chosen = true;
+                    open.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = bad;
+                    openButton.PerformClick();
+                }
+            };
+            form.Show();
+            Application.DoEvents();
+            Application.Idle += answer;
+            try
+            {
+                ((Button)form.Controls["btnGetSourceFile"]).PerformClick();
+                Assert.Equal(form.Text, caption);
+                Assert.Equal(bad, form.txtSourceFile.Text);
+                Assert.True(form.Visible);
+            }
+            finally
+            {
+                Application.Idle -= answer;
+                form.Close();
+            }
         }
 
         [Fact]
