@@ -422,9 +422,8 @@ namespace Civil_XIN_Utility
 
             ProcessMessages = new List<string>();
 
-            string AppInstallFolder = "";
             AssemblyName asmName = Assembly.GetExecutingAssembly().GetName();
-            AppInstallFolder = new Uri(asmName.CodeBase).LocalPath;
+            string AppInstallFolder = new Uri(asmName.CodeBase).LocalPath;
             AppInstallFolder = Path.GetDirectoryName(AppInstallFolder);
 
             string ExePath = AppInstallFolder + @"\XIN_NamePath_Map.xlsx";

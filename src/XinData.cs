@@ -153,7 +153,6 @@ namespace Civil_XIN_Utility
             ElementTemplatesData = new ETData(SourceFileName);
 
             // Extract ETs
-            int NSIndex = 0;
             // Each Named Symbology is tried for every ContextType and GeometryType pair. With 4
             // contexts and 4 geometry types, one symbology can add up to 16 templates.
             foreach (NamedSymbology NSCurr in NamedSymbologyList)
@@ -176,7 +175,6 @@ namespace Civil_XIN_Utility
                         catch (Exception ex) { Program.ProcessMessages.Add("XIN Extract Element Templates Error: " + ex.Message); }
                     }
                 }
-                NSIndex += 1;
             }
 
             // The result is also kept in ElementTemplatesData, so a later call replaces the
@@ -545,17 +543,12 @@ namespace Civil_XIN_Utility
             // This version string is written to the content file.
             TopParent.version = "OpenRoads Designer Update 4";
 
-            // Create a list of feature definitions to add as we go...
-            List<Bentley.ContentManagementShuttle.FeatureDefinition> NewFeatDefs = new List<Bentley.ContentManagementShuttle.FeatureDefinition>();
-
             List<Bentley.ContentManagementShuttle.FeatureSymbology> NewFeatSymbs = new List<Bentley.ContentManagementShuttle.FeatureSymbology>();
             // Each style is tried as all five symbology types. Every non-null result is added, so
             // one style can yield up to five entries.
             foreach (FeatureStyle FSCurr in FeatureStyleList)
             {
-                // This instance is replaced by the first CreateFeatureSymbology result.
-                Bentley.ContentManagementShuttle.FeatureSymbology NewFeatSymb = new Bentley.ContentManagementShuttle.FeatureSymbology();
-                List<Bentley.ContentManagementShuttle.FeatureRef> FeatureReferenceCollection = new List<Bentley.ContentManagementShuttle.FeatureRef>(); // These get added to the Feature Symbology, and incorporated into an expanding reference list...
+                Bentley.ContentManagementShuttle.FeatureSymbology NewFeatSymb;
                 // Do for each feature type
                 // Point
                 NewFeatSymb = CreateFeatureSymbology(FSCurr, MapType.Point);
@@ -646,7 +639,7 @@ namespace Civil_XIN_Utility
             List<Bentley.ContentManagementShuttle.FeatureDefinition> NewFeatDefs = new List<Bentley.ContentManagementShuttle.FeatureDefinition>();
             // The variable is reused for each definition. Every block assigns a new instance
             // before adding it, so entries already added are never changed.
-            Bentley.ContentManagementShuttle.FeatureDefinition NewFeatDef = new Bentley.ContentManagementShuttle.FeatureDefinition();
+            Bentley.ContentManagementShuttle.FeatureDefinition NewFeatDef;
 
             // For each valid XIN Feature Style - then check all the named symbologies, and for each active named symbology...
             foreach (FeatureStyle FSCurr in FeatureStyleList)

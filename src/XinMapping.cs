@@ -44,7 +44,6 @@ namespace Civil_XIN_Utility
 
         public string MapETPath(string SearchName, MapType SearchMapType)
         {
-            string NewPath;
             // Mappings are tried in list order and the first match wins, so a more specific
             // pattern must come before a broader one of the same MapType.
             foreach (XinMap m in ElementTemplateMappings.Where(m => m.MapType == SearchMapType))
@@ -56,8 +55,7 @@ namespace Civil_XIN_Utility
                 {
                     // Element template paths get a trailing backslash here, so callers can append
                     // a template name directly. The FS and FD lookups return the path unchanged.
-                    NewPath = m.MapPath + @"\";
-                    return NewPath;
+                    return m.MapPath + @"\";
                 }
             }
             // got here, so not found
@@ -68,13 +66,11 @@ namespace Civil_XIN_Utility
                 MissingETNamesInMap.Add(new XinMap(SearchName, SearchMapType, ""));
             }
             // Null means no mapping was found. Callers must check for it before using the path.
-            NewPath = null;
-            return NewPath;
+            return null;
         }
 
         public string MapFSPath(string SearchName, MapType SearchMapType)
         {
-            string NewPath;
             XinMap FoundMap;
             foreach (XinMap m in FeatureSymbologiesMappings)
             {
@@ -83,8 +79,7 @@ namespace Civil_XIN_Utility
                     Regex r = new Regex(m.NamePattern, RegexOptions.IgnoreCase);
                     if (r.IsMatch(SearchName))
                     {
-                        NewPath = m.MapPath;
-                        return NewPath;
+                        return m.MapPath;
                     }
                 }
             }
@@ -95,13 +90,11 @@ namespace Civil_XIN_Utility
             {
                 MissingFSNamesInMap.Add(new XinMap(SearchName, SearchMapType, ""));
             }
-            NewPath = null;
-            return NewPath;
+            return null;
         }
 
         public string MapFDPath(string SearchName, MapType SearchMapType)
         {
-            string NewPath;
             XinMap FoundMap;
         
             foreach (XinMap m in FeatureDefinitionsMappings)
@@ -111,8 +104,7 @@ namespace Civil_XIN_Utility
                     Regex r = new Regex(m.NamePattern, RegexOptions.IgnoreCase);
                     if (r.IsMatch(SearchName))
                     {
-                        NewPath = m.MapPath;
-                        return NewPath;
+                        return m.MapPath;
                     }
                 }
             }
@@ -122,8 +114,7 @@ namespace Civil_XIN_Utility
             {
                 MissingFDNamesInMap.Add(new XinMap(SearchName, SearchMapType, ""));
             }
-            NewPath = null;
-            return NewPath;
+            return null;
         }
 
         public string FindNewLevelName(string OldLevelName)
