@@ -95,7 +95,7 @@ namespace Civil_XIN_Utility
                         ShowProcessMessages();
                         int FsCount = 0;
                         // The count stays 0 when extraction returned no content or no item.
-                        if (_ActiveORContentFS != null && (FeatureSymbologies)_ActiveORContentFS.Item != null)
+                        if (_ActiveORContentFS != null && _ActiveORContentFS.Item != null)
                             FsCount = ((FeatureSymbologies)_ActiveORContentFS.Item).FeatureSymbology.Length;
                         txtStatus.Text += "\r\nFeature Symbologies Extracted: " + FsCount.ToString();
 
@@ -105,7 +105,7 @@ namespace Civil_XIN_Utility
                         _ActiveORContentFD = _ActiveXINData.ExtractORContentFeatureDefinitions(_ActiveORContentFS);
                        ShowProcessMessages();
                         int FdCount = 0;
-                        if (_ActiveORContentFD != null && (FeatureDefinitions)_ActiveORContentFD.Item != null)
+                        if (_ActiveORContentFD != null && _ActiveORContentFD.Item != null)
                             FdCount = ((FeatureDefinitions)_ActiveORContentFD.Item).FeatureDefinition.Length;
                         txtStatus.Text += "\r\nFeature Definitions Extracted: " + FdCount.ToString();
 
@@ -190,7 +190,7 @@ namespace Civil_XIN_Utility
             {
                 Helper.SaveORContent(_ActiveORContentFS, ContentType.FeatureSymbologies, FsFilePath);
                 int FsCount = 0;
-                if ((FeatureSymbologies)_ActiveORContentFS.Item != null)
+                if (_ActiveORContentFS.Item != null)
                     FsCount = ((FeatureSymbologies)_ActiveORContentFS.Item).FeatureSymbology.Length;
                 txtStatus.Text += "\r\n" + FsCount.ToString() + " Feature Symbologies were written to the XML file: \r\n     " + FsFilePath;
             }
@@ -204,7 +204,7 @@ namespace Civil_XIN_Utility
             {
                 Helper.SaveORContent(_ActiveORContentFD, ContentType.FeatureDefinitions, FdFilePath);
                 int FdCount = 0;
-                if ((FeatureDefinitions)_ActiveORContentFD.Item != null)
+                if (_ActiveORContentFD.Item != null)
                     FdCount = ((FeatureDefinitions)_ActiveORContentFD.Item).FeatureDefinition.Length;
                 txtStatus.Text += "\r\n" + FdCount.ToString() + " Feature Definitions were written to the XML File:\r\n     " + FdFilePath;
             }

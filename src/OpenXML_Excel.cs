@@ -31,14 +31,14 @@ namespace Civil_XIN_Utility
                         worksheet = wb.Worksheet("Element Templates");
                     }
                     catch { }
-                    if ((worksheet == null)) {
+                    if (worksheet == null) {
                         throw new InvalidDataException("Missing worksheet: Element Templates");
                     }
                     // RowsUsed skips blank rows, so row numbers can jump; the header check uses
                     // the sheet's row number, not the position in the sequence.
                     foreach (IXLRow row in worksheet.RowsUsed()) {
                         // skip first two rows
-                        if ((row.RowNumber() < 3)) {
+                        if (row.RowNumber() < 3) {
                             continue;
                         }
                         try {
@@ -142,14 +142,14 @@ namespace Civil_XIN_Utility
                         featureSymbologiesWorksheet = wb.Worksheet("Feature Symbologies");
                     }
                     catch { }
-                    if ((featureSymbologiesWorksheet == null))
+                    if (featureSymbologiesWorksheet == null)
                     {
                         throw new InvalidDataException("Missing worksheet: Feature Symbologies");
                     }
                     foreach (IXLRow row in featureSymbologiesWorksheet.RowsUsed())
                     {
                         // skip first row
-                        if ((row.RowNumber() == 1))
+                        if (row.RowNumber() == 1)
                         {
                             continue;
                         }
@@ -206,14 +206,14 @@ namespace Civil_XIN_Utility
                         featureDefinitionWorksheet = wb.Worksheet("Feature Definitions");
                     }
                     catch { }
-                    if ((featureDefinitionWorksheet == null))
+                    if (featureDefinitionWorksheet == null)
                     {
                         throw new InvalidDataException("Missing worksheet: Feature Definitions");
                     }
                     foreach (IXLRow row in featureDefinitionWorksheet.RowsUsed())
                     {
                         // skip first row
-                        if ((row.RowNumber() == 1))
+                        if (row.RowNumber() == 1)
                         {
                             continue;
                         }
@@ -274,12 +274,12 @@ namespace Civil_XIN_Utility
                     catch { }
                     // The Level Rename sheet is optional; when it is missing no level mappings are
                     // added.
-                    if ((levelRenameWorksheet != null))
+                    if (levelRenameWorksheet != null)
                     {
                         foreach (IXLRow row in levelRenameWorksheet.RowsUsed())
                         {
                             // skip first row
-                            if ((row.RowNumber() == 1))
+                            if (row.RowNumber() == 1)
                             {
                                 continue;
                             }
