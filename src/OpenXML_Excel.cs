@@ -44,92 +44,92 @@ namespace Civil_XIN_Utility
                         try {
                             // GetString reads a number or date cell as its text, so such a cell
                             // maps like any other.
-                            string elementTemplate = row.Cell(1).GetString();
-                            if (string.IsNullOrEmpty(elementTemplate))
+                            string namePattern = row.Cell(1).GetString();
+                            if (string.IsNullOrEmpty(namePattern))
                             {
                                 continue;
                             }
                             // Spreadsheet wildcards become a regex: "*" -> ".*", "?" -> ".", "#"
                             // -> "\d". Only "/" is escaped, so other regex metacharacters in the
                             // cell keep their regex meaning. Example: "EX_#*" becomes "EX_\d.*".
-                            elementTemplate = elementTemplate.Replace("*", ".*").Replace('?', '.').Replace("#", "\\d").Replace("/", "\\/");
+                            namePattern = namePattern.Replace("*", ".*").Replace('?', '.').Replace("#", "\\d").Replace("/", "\\/");
                             // Wrapping in "\b" anchors the pattern at word boundaries, so "Road"
                             // alone does not match inside "Roadside"; with a pattern starting or
                             // ending in a non-word character the boundary may never match.
-                            elementTemplate = "\\b" + elementTemplate + "\\b";
+                            namePattern = "\\b" + namePattern + "\\b";
                             // add the default cell
-                            string planPointCell = row.Cell(2).GetString();
+                            string mapPath = row.Cell(2).GetString();
                             // Empty target cells add nothing; a row with a pattern but no targets
                             // contributes no mappings.
-                            if (!string.IsNullOrEmpty(planPointCell))
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.DefaultPointCell,  planPointCell));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.DefaultPointCell,  mapPath));
                             }
                             // add the default symbol
-                            planPointCell = row.Cell(3).GetString();
-                            if (!string.IsNullOrEmpty(planPointCell))
+                            mapPath = row.Cell(3).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.DefaultPointSymbol, planPointCell));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.DefaultPointSymbol, mapPath));
                             }
                             // add the default line
-                            string planLine = row.Cell(4).GetString();
-                            if (!string.IsNullOrEmpty(planLine))
+                            mapPath = row.Cell(4).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.DefaultLine, planLine));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.DefaultLine, mapPath));
                             }
                             // add the plan cell
-                            planPointCell = row.Cell(5).GetString();
-                            if (!string.IsNullOrEmpty(planPointCell))
+                            mapPath = row.Cell(5).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.PlanPointCell, planPointCell));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.PlanPointCell, mapPath));
                             }
                             // add the plan symbol
-                            planPointCell = row.Cell(6).GetString();
-                            if (!string.IsNullOrEmpty(planPointCell))
+                            mapPath = row.Cell(6).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.PlanPointSymbol, planPointCell));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.PlanPointSymbol, mapPath));
                             }
                             // add the plan line
-                            planLine = row.Cell(7).GetString();
-                            if (!string.IsNullOrEmpty(planLine))
+                            mapPath = row.Cell(7).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.PlanLine, planLine));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.PlanLine, mapPath));
                             }
                             //add the profile cell
-                            string profilePointCell = row.Cell(8).GetString();
-                            if (!string.IsNullOrEmpty(profilePointCell))
+                            mapPath = row.Cell(8).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.ProfilePointCell, profilePointCell));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.ProfilePointCell, mapPath));
                             }
                             //add the profile symbol
-                            profilePointCell = row.Cell(9).GetString();
-                            if (!string.IsNullOrEmpty(profilePointCell))
+                            mapPath = row.Cell(9).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.ProfilePointSymbol, profilePointCell));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.ProfilePointSymbol, mapPath));
                             }
                             // add profile line
-                            string profileLine = row.Cell(10).GetString();
-                            if (!string.IsNullOrEmpty(profileLine))
+                            mapPath = row.Cell(10).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.ProfileLine, profileLine));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.ProfileLine, mapPath));
                             }
                             // add cross section cell
-                            string xseccell = row.Cell(11).GetString();
-                            if (!string.IsNullOrEmpty(xseccell))
+                            mapPath = row.Cell(11).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.XSecPointCell, xseccell));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.XSecPointCell, mapPath));
                             }
                             // add cross section symbol
-                            xseccell = row.Cell(12).GetString();
-                            if (!string.IsNullOrEmpty(xseccell))
+                            mapPath = row.Cell(12).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.XSecPointSymbol, xseccell));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.XSecPointSymbol, mapPath));
                             }
                             // add cross section line
-                            string xsecLine = row.Cell(13).GetString();
-                            if (!string.IsNullOrEmpty(xsecLine))
+                            mapPath = row.Cell(13).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.ElementTemplateMappings.Add(new XinMap(elementTemplate, MapType.XSecLine, xsecLine));
+                                ret.ElementTemplateMappings.Add(new XinMap(namePattern, MapType.XSecLine, mapPath));
                             }
                         }
                         catch { }
@@ -155,46 +155,46 @@ namespace Civil_XIN_Utility
                         }
                         try
                         {
-                            // Column 1 holds the symbology name pattern; columns 2 to 6 hold
+                            // Column 1 holds the feature style name pattern; columns 2 to 6 hold
                             // point, point symbol, line, profile and surface targets.
-                            string featureSymbologies = row.Cell(1).GetString();
-                            if (string.IsNullOrEmpty(featureSymbologies))
+                            string namePattern = row.Cell(1).GetString();
+                            if (string.IsNullOrEmpty(namePattern))
                             {
                                 continue;
                             }
                             // Unlike element templates, "#" and "/" are left as typed here, so "#"
                             // matches a literal "#" in feature symbology names.
-                            featureSymbologies = featureSymbologies.Replace("*", ".*").Replace('?', '.');
-                            featureSymbologies = "\\b" + featureSymbologies + "\\b";
+                            namePattern = namePattern.Replace("*", ".*").Replace('?', '.');
+                            namePattern = "\\b" + namePattern + "\\b";
                             // add the point
-                            string pointCell = row.Cell(2).GetString();
-                            if (!string.IsNullOrEmpty(pointCell))
+                            string mapPath = row.Cell(2).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.Point, pointCell));
+                                ret.FeatureSymbologiesMappings.Add(new XinMap(namePattern, MapType.Point, mapPath));
                             }
                             // add the point symbol
-                            pointCell = row.Cell(3).GetString();
-                            if (!string.IsNullOrEmpty(pointCell))
+                            mapPath = row.Cell(3).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.PointSymbol, pointCell));
+                                ret.FeatureSymbologiesMappings.Add(new XinMap(namePattern, MapType.PointSymbol, mapPath));
                             }
                             // add the line
-                            string line = row.Cell(4).GetString();
-                            if (!string.IsNullOrEmpty(line))
+                            mapPath = row.Cell(4).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.Linear, line));
+                                ret.FeatureSymbologiesMappings.Add(new XinMap(namePattern, MapType.Linear, mapPath));
                             }
                             // add the profile
-                            line = row.Cell(5).GetString();
-                            if (!string.IsNullOrEmpty(line))
+                            mapPath = row.Cell(5).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.Profile, line));
+                                ret.FeatureSymbologiesMappings.Add(new XinMap(namePattern, MapType.Profile, mapPath));
                             }
                             // add the Surface
-                            line = row.Cell(6).GetString();
-                            if (!string.IsNullOrEmpty(line))
+                            mapPath = row.Cell(6).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureSymbologiesMappings.Add(new XinMap(featureSymbologies, MapType.Surface, line));
+                                ret.FeatureSymbologiesMappings.Add(new XinMap(namePattern, MapType.Surface, mapPath));
                             }
                         } catch { }
                     }
@@ -219,47 +219,47 @@ namespace Civil_XIN_Utility
                         }
                         try
                         {
-                            // Column 1 holds the element type pattern; columns 2 to 6 hold point,
-                            // linear, alignment, survey and surface targets.
-                            string ElementType = row.Cell(1).GetString();
-                            if (string.IsNullOrEmpty(ElementType))
+                            // Column 1 holds the feature style name pattern; columns 2 to 6 hold
+                            // point, linear, alignment, survey and surface targets.
+                            string namePattern = row.Cell(1).GetString();
+                            if (string.IsNullOrEmpty(namePattern))
                             {
                                 continue;
                             }
                             // Same wildcard rules as feature symbologies: only "*" and "?" are
                             // translated, then "\b" anchors both ends.
-                            ElementType = ElementType.Replace("*", ".*").Replace('?', '.');
-                            ElementType = "\\b" + ElementType + "\\b";
+                            namePattern = namePattern.Replace("*", ".*").Replace('?', '.');
+                            namePattern = "\\b" + namePattern + "\\b";
                             
                             // add the point
-                            string pointCell = row.Cell(2).GetString();
-                            if (!string.IsNullOrEmpty(pointCell))
+                            string mapPath = row.Cell(2).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Point, pointCell));
+                                ret.FeatureDefinitionsMappings.Add(new XinMap(namePattern, MapType.Point, mapPath));
                             }
                             // add the Linear
-                            pointCell = row.Cell(3).GetString();
-                            if (!string.IsNullOrEmpty(pointCell))
+                            mapPath = row.Cell(3).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Linear, pointCell));
+                                ret.FeatureDefinitionsMappings.Add(new XinMap(namePattern, MapType.Linear, mapPath));
                             }
                             // add the alignment
-                            string alignment = row.Cell(4).GetString();
-                            if (!string.IsNullOrEmpty(alignment))
+                            mapPath = row.Cell(4).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Alignment, alignment));
+                                ret.FeatureDefinitionsMappings.Add(new XinMap(namePattern, MapType.Alignment, mapPath));
                             }
                             // add the survey
-                            alignment = row.Cell(5).GetString();
-                            if (!string.IsNullOrEmpty(alignment))
+                            mapPath = row.Cell(5).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Survey, alignment));
+                                ret.FeatureDefinitionsMappings.Add(new XinMap(namePattern, MapType.Survey, mapPath));
                             }
                             // add the surface
-                            alignment = row.Cell(6).GetString();
-                            if (!string.IsNullOrEmpty(alignment))
+                            mapPath = row.Cell(6).GetString();
+                            if (!string.IsNullOrEmpty(mapPath))
                             {
-                                ret.FeatureDefinitionsMappings.Add(new XinMap(ElementType, MapType.Surface, alignment));
+                                ret.FeatureDefinitionsMappings.Add(new XinMap(namePattern, MapType.Surface, mapPath));
                             }
                         }
                         catch { }
