@@ -426,12 +426,12 @@ namespace Civil_XIN_Utility
             string AppInstallFolder = new Uri(asmName.CodeBase).LocalPath;
             AppInstallFolder = Path.GetDirectoryName(AppInstallFolder);
 
-            string ExePath = AppInstallFolder + @"\XIN_NamePath_Map.xlsx";
-            if (File.Exists(ExePath))
+            string MappingFilePath = AppInstallFolder + @"\XIN_NamePath_Map.xlsx";
+            if (File.Exists(MappingFilePath))
             {
                 try
                 {
-                    PathMappings = OpenXML_Excel.ReadMappingDataFromExcel(ExePath);
+                    PathMappings = OpenXML_Excel.ReadMappingDataFromExcel(MappingFilePath);
                 }
                 catch(Exception ex)
                 {
@@ -441,7 +441,7 @@ namespace Civil_XIN_Utility
             }
             else
             {
-                MessageBox.Show("Mapping File not found: " + ExePath, "Civil XIN Utility", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Mapping File not found: " + MappingFilePath, "Civil XIN Utility", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 

@@ -263,16 +263,16 @@ namespace Civil_XIN_Utility
     }
     public void SetETPathAndName(string Path, string Name, MapType SearchMapType)
     {
-      string addAft = "";
+      string suffix = "";
       // Point symbol variants get a "_Symbols" suffix so they never collide with the cell template
       // built from the same style name. For example, "Curb" becomes "Curb_Symbols".
       if (SearchMapType == MapType.DefaultPointSymbol || SearchMapType == MapType.PlanPointSymbol
            || SearchMapType == MapType.ProfilePointSymbol || SearchMapType == MapType.XSecPointSymbol)
       {
-        addAft = "_Symbols";
+        suffix = "_Symbols";
       }
       ElementTemplateParentPath = Path;
-      ElementTemplateName = Name + addAft;
+      ElementTemplateName = Name + suffix;
     }
   }
   /// <summary>
@@ -336,15 +336,15 @@ namespace Civil_XIN_Utility
       // its attributes are read.
       if (XinNode.Name != "NamedSymbology")
         throw new InvalidDataException("Invalid NamedSymbology Node");
-      XmlAttribute strID = XinNode.Attributes["ItemName"];
-      if (strID == null)
+      XmlAttribute ndAttrib = XinNode.Attributes["ItemName"];
+      if (ndAttrib == null)
         throw new InvalidDataException("Invalid Named Symbology Node");
       // The item name is cleaned before use because it becomes part of every element template path
       // and name built below.
-      Name = Program.CleanUpStringForPath(strID.Value);
-      strID = XinNode.Attributes["Description"];
-      if (strID != null)
-        Description = strID.Value;
+      Name = Program.CleanUpStringForPath(ndAttrib.Value);
+      ndAttrib = XinNode.Attributes["Description"];
+      if (ndAttrib != null)
+        Description = ndAttrib.Value;
       DefaultContext = null;
       PlanContext = null;
       ProfileContext = null;
