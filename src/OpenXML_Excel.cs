@@ -291,7 +291,7 @@ namespace Civil_XIN_Utility
                                 // present.
                                 if (!string.IsNullOrEmpty(LevelName) && !string.IsNullOrEmpty(LevelRename))
                                 {
-                                     // If LevelMappings is a dictionary, a repeated level name
+                                     // LevelMappings is a dictionary, so a repeated level name
                                      // throws here and the catch drops that row, so the first
                                      // rename for a name wins.
                                      ret.LevelMappings.Add(LevelName, LevelRename);

@@ -154,7 +154,7 @@ namespace Civil_XIN_Utility
 
             // Extract ETs
             // Each Named Symbology is tried for every ContextType and GeometryType pair. With 4
-            // contexts and 4 geometry types, one symbology can add up to 16 templates.
+            // contexts and 3 geometry types, one symbology can add up to 12 templates.
             foreach (NamedSymbology NSCurr in NamedSymbologyList)
             {
                 // Each symbol/et can be for 4 context types (in Named Symbology)
@@ -687,7 +687,6 @@ namespace Civil_XIN_Utility
                             // 1.
                             if (FSCurr.SurveyFeatureType == SurveyTerrainModelType.None)
                             {
-                                // 2 is used for styles with no survey terrain type.
                                 MeshFeat.MeshObjectSettingsVolumeOption = 2; // semantics are unknown, but from trials (3 saves and going back and forth - this one matches default in release of OR 6 (2 = turn off do not include in volumes))
                             }
                             else

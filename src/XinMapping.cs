@@ -139,8 +139,8 @@ namespace Civil_XIN_Utility
         {
             string FilePath = Path.Combine(ExportPath, "MissingNamesInMap.txt");
 
-            // Only the element template list is sorted, using culture-aware ordinal-insensitive
-            // compare. The other two lists keep the order in which names were first missed.
+            // Only the element template list is sorted, by culture-aware string.Compare. The
+            // other two lists keep the order in which names were first missed.
             MissingETNamesInMap.Sort(delegate (XinMap x, XinMap y) { return string.Compare(x.NamePattern, y.NamePattern); });
 
             try
